@@ -43,7 +43,7 @@ namespace XmlConfiguration
         /// A missing name shows a message box and returns null, so callers must handle null and
         /// this must run on a thread that can show UI.
         /// </summary>
-        public string GetValue(string Name)
+        public string GetParam(string Name)
         {
             if (values.ContainsKey(Name))
             {
