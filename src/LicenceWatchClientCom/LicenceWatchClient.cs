@@ -132,11 +132,16 @@ namespace LicenceWatchClientCom
 
         public void UnRegProgram(string Program)
         {
-            
+            UnReg("/UnregProgram", Program);
         }
 
         public void UnRegComputer()
             // Удаление компьютера из системы учета
+        {
+            UnReg("/UnregComputer", "");
+        }
+
+        void UnReg(string Method, string Program)
         {
             try
             {
@@ -152,10 +157,10 @@ namespace LicenceWatchClientCom
                 Req.Password = ServicePassword;
                 Req.CompCode = ServiceCompCode;
                 Req.ComputerName = TestComputerName;
-                Req.ProgramName = "";
+                Req.ProgramName = Program;
 
                 String Res;
-                Res = WC.UploadString(ServiceURL + "/UnregComputer", "POST", Newtonsoft.Json.JsonConvert.SerializeObject(Req));
+                Res = WC.UploadString(ServiceURL + Method, "POST", Newtonsoft.Json.JsonConvert.SerializeObject(Req));
 
                 if (Res != null)
                 {
