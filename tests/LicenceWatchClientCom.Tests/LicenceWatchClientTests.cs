@@ -9,7 +9,6 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using LicenceWatchClientCom;
 using LicenceWatchClientCom.ServiceReference1;
 using Newtonsoft.Json;
 using Xunit;
