@@ -26,7 +26,7 @@ namespace LicenceServer
                 LicenseDataRequest Req;
                 using (StreamReader Reader = new StreamReader(Context.Request.InputStream, Encoding.UTF8))
                 {
-                    Req = JsonConvert.DeserializeObject<LicenseDataRequest>(Reader.ReadToEnd()) ?? new LicenseDataRequest();
+                    Req = JsonConvert.DeserializeObject<LicenseDataRequest>(Reader.ReadToEnd());
                 }
                 string Path = Context.Request.Url.AbsolutePath;
                 object Answer = null;
