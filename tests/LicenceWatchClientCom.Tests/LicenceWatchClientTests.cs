@@ -57,6 +57,9 @@ namespace LicenceWatchClientCom.Tests
 
         LicenceWatchClient CreateClient(string Settings)
         {
+            // XmlConfig does not close its reader, so the last test's file handle is let go first.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
             File.WriteAllText(typeof(LicenceWatchClient).Assembly.Location + ".config", "<configuration><s0 ServiceURL=\"" + ServiceURL + "\" " + Settings + " /></configuration>");
             LicenceWatchClient Client = new LicenceWatchClient();
             ClosingMessages(() => { Client.CreateObject(); return 0; });
