@@ -18,11 +18,13 @@ namespace XmlConfiguration
         {
             fileName = Text;
             document = new XmlDocument();
-            XmlTextReader TextReader = new XmlTextReader(fileName);
-            // With no resolver, external entities and DTD references in the file are not fetched
-            // while loading.
-            TextReader.XmlResolver = null;
-            document.Load(TextReader);
+            using (XmlTextReader TextReader = new XmlTextReader(fileName))
+            {
+                // With no resolver, external entities and DTD references in the file are not fetched
+                // while loading.
+                TextReader.XmlResolver = null;
+                document.Load(TextReader);
+            }
 
             XmlNodeList nodeList = document.GetElementsByTagName(pLTxp9wqpjc7L3ZrLV.StringLookup.xgQILZaJSX(0));
             values = new Dictionary<string, string>();

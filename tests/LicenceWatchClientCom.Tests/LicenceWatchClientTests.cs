@@ -57,9 +57,6 @@ namespace LicenceWatchClientCom.Tests
 
         LicenceWatchClient CreateClient(string Settings)
         {
-            // XmlConfig does not close its reader, so the last test's file handle is let go first.
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
             File.WriteAllText(typeof(LicenceWatchClient).Assembly.Location + ".config", "<configuration><s0 ServiceURL=\"" + ServiceURL + "\" " + Settings + " /></configuration>");
             LicenceWatchClient Client = new LicenceWatchClient();
             ClosingMessages(() => { Client.CreateObject(); return 0; });
@@ -102,6 +99,7 @@ namespace LicenceWatchClientCom.Tests
         public void IsLicenceSendsSettingsAndFingerprintAndReturnsRefusal()
         {
             LicenceWatchClient Client = CreateClient("UserName=\"user1\" Password=\"pass1\"");
+            File.OpenWrite(typeof(LicenceWatchClient).Assembly.Location + ".config").Close();
             int CountDays = 0;
 
             Assert.Equal(0, ClosingMessages(() => Client.IsLicence("A", ref CountDays)));
