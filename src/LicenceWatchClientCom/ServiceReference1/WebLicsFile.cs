@@ -127,7 +127,7 @@ namespace LicenceWatchClientCom.ServiceReference1 {
         
         private string errorField;
 
-        private System.Data.DataSet zdataSetField;
+        private System.Data.DataSet dataTableSetField;
 
 
         public string Error {
@@ -143,11 +143,11 @@ namespace LicenceWatchClientCom.ServiceReference1 {
         { 
             get
             {
-                return this.zdataSetField;
+                return this.dataTableSetField;
             }
             set
             {
-                this.zdataSetField = value;
+                this.dataTableSetField = value;
             }
         }
 
